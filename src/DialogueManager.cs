@@ -111,6 +111,7 @@ public class DialogueManager : MonoBehaviour
             // Village leader choices open the options dialogue, which sets choices to 5 again, so
             // this chain keeps going until a button changes choices.
             NPC.GetComponent<VillageLeaderDialogue>().TriggerOptionsDialogue();
+            return;
         }
 
         // Reached for -1 and any other value not handled above: the dialogue box closes and the

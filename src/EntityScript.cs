@@ -81,7 +81,8 @@ public class EntityScript : MonoBehaviour
     {
         movementDir *= -1;
         transform.localScale = new Vector3(-1 * transform.localScale.x, transform.localScale.y, transform.localScale.z);
-        // The wait changes nothing, since the direction has already been changed.
+        // Turns again after a random wait of 1 to 3 seconds.
         yield return new WaitForSeconds(Random.Range(1f, 3f));
+        StartCoroutine(ChangeDirection());
     }
 }

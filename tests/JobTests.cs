@@ -207,6 +207,33 @@ public class JobTests
     }
 
     [Fact]
+    public void J11_TheVillageLeaderRevealsTheTruthAndItsOptionsPickTheEnding()
+    {
+        SceneManager.LoadScene("5_ChurchScene");
+        Play("right 1.5", "e");
+        Assert.True(GlobalInfo.playerKnowsTruth);
+        Assert.Contains("buttons: TriggerSecondDialogue BadEnding", Play("e", "e"));
+        Assert.Equal("[leader options 1/2]", Shown("DialogueText"));
+        Play("e", "e");
+        Assert.Equal("[leader options 1/2]", Shown("DialogueText"));
+        Assert.False(GlobalInfo.canMove);
+        Play("click TriggerSecondDialogue");
+        Assert.Equal("[leader second 1/2]", Shown("DialogueText"));
+        Play("e", "e");
+        Assert.Null(Find("DialogueBox"));
+        Assert.False(GlobalInfo.isBadEnding);
+        Play("e");
+        Assert.Equal("[leader second 1/2]", Shown("DialogueText"));
+
+        GlobalInfo.playerKnowsTruth = false;
+        SceneManager.LoadScene("5_ChurchScene");
+        Play("right 1.5", "e", "e", "e", "click BadEnding");
+        Assert.Equal("8_Ending", Scene);
+        Assert.True(GlobalInfo.isBadEnding);
+        Assert.NotNull(Find("BadEnding"));
+    }
+
+    [Fact]
     public void J12_TheExitsLeadFromSceneToScene()
     {
         Play("right 2.3", "space", "right 10.5", "e");
@@ -264,6 +291,41 @@ public class JobTests
         Assert.Null(Find("ClosedGate"));
         Assert.NotNull(Find("OpenGate"));
         Assert.True(Get<AudioSource>("CalmMusic").isPlaying);
+    }
+
+    [Fact]
+    public void J14_EntitiesPaceAtRandomAndKillingAllFiveGivesTheGoodEnding()
+    {
+        SceneManager.LoadScene("6_CorridorScene");
+        Play("right 3", "e");
+        Assert.Equal("7_EntityScene", Scene);
+        var entities = Enumerable.Range(1, 5).Select(i => Find("Entity" + i).transform).ToList();
+        var last = entities.Select(e => e.position.x).ToList();
+        var moves = new float[5];
+        int turnsAwayFromTheEdges = 0;
+        for (int frame = 0; frame < 1800; frame++)
+        {
+            Play("wait 0");
+            for (int i = 0; i < 5; i++)
+            {
+                float move = entities[i].position.x - last[i];
+                if (move * moves[i] < 0 && last[i] > 0 && last[i] < 51)
+                {
+                    turnsAwayFromTheEdges++;
+                }
+                moves[i] = move;
+                last[i] = entities[i].position.x;
+            }
+        }
+        Assert.True(turnsAwayFromTheEdges > 0);
+
+        Play("right 2.5");
+        for (int tries = 0; tries < 400 && Scene == "7_EntityScene"; tries++)
+        {
+            Play("space");
+        }
+        Assert.Equal("8_Ending", Scene);
+        Assert.False(GlobalInfo.isBadEnding);
     }
 
     [Fact]
