@@ -18,6 +18,7 @@ public static class Game
     static readonly List<(GameObject panel, string name, Action click)> buttons = new List<(GameObject, string, Action)>();
     static readonly List<GameObject> placed = new List<GameObject>();
     static Dictionary<string, string> shown = new Dictionary<string, string>();
+    static readonly Dictionary<string, KeyCode> keys = new Dictionary<string, KeyCode> { ["e"] = KeyCode.E, ["w"] = KeyCode.W, ["space"] = KeyCode.Space };
     static TextWriter output = Console.Out;
 
     public static void Main()
@@ -47,7 +48,7 @@ public static class Game
     public static void Command(string line)
     {
         var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-        var keys = new Dictionary<string, KeyCode> { ["e"] = KeyCode.E, ["w"] = KeyCode.W, ["space"] = KeyCode.Space };
+        var click = words.Length == 2 && words[0] == "click" ? buttons.FirstOrDefault(b => b.name == words[1] && Shown(b.panel)).click : null;
         if (words.Length == 2 && (words[0] == "left" || words[0] == "right" || words[0] == "wait")
             && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out var seconds) && seconds >= 0)
         {
@@ -62,9 +63,9 @@ public static class Game
             Run(Step);
             Run(0.5f);
         }
-        else if (words.Length == 2 && words[0] == "click" && buttons.Any(b => b.name == words[1] && Shown(b.panel)))
+        else if (click != null)
         {
-            buttons.First(b => b.name == words[1] && Shown(b.panel)).click();
+            click();
             Run(0.5f);
         }
         else
