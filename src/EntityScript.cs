@@ -39,9 +39,9 @@ public class EntityScript : MonoBehaviour
         // 25 units per second along x.
         transform.position += new Vector3(movementDir, 0, 0) * Time.deltaTime * movementSpeed;
 
-        // Outside the x range -2 to 53 it turns around every frame until back inside; that can
-        // make it jitter at the edge.
-        if (transform.position.x > 53 || transform.position.x < -2)
+        // Outside the x range -2 to 53 it turns back towards it, once, even when a long frame
+        // carried it more than one step out.
+        if ((transform.position.x > 53 && movementDir > 0) || (transform.position.x < -2 && movementDir < 0))
         {
             StopAllCoroutines();
             StartCoroutine(ChangeDirection());

@@ -27,7 +27,8 @@ public class OpenGatesScript : MonoBehaviour
 
     void OnTriggerEnter2D (Collider2D col) {
 
-        if (col.gameObject.tag == "Player")
+        // Triggers still reach this script when it is disabled; a disabled gate shows no prompt.
+        if (enabled && col.gameObject.tag == "Player")
         {
             UIElement.text = "Press E to continue.";
             isIn = true;

@@ -109,8 +109,9 @@ public class PlayerMovement : MonoBehaviour
             animator.SetBool("IsJumping", true);
             isJumping = true;
         }
-        // Wider threshold than the jump check; landing is taken as vertical speed near zero.
-        if (isJumping && Mathf.Abs(_rigidbody.velocity.y) < 0.01)
+        // Wider threshold than the jump check; landing is taken as vertical speed near zero. Not in
+        // the jump's own frame: the impulse reaches the velocity only at the next physics step.
+        else if (isJumping && Mathf.Abs(_rigidbody.velocity.y) < 0.01)
         {
             isJumping = false;
             animator.SetBool("IsJumping", false);
@@ -153,6 +154,7 @@ public class PlayerMovement : MonoBehaviour
         if ((posX > transform.position.x && transform.localScale.x < 0) || (posX < transform.position.x && transform.localScale.x > 0))
         {
             transform.localScale = new Vector3(-1 * transform.localScale.x, transform.localScale.y, transform.localScale.z);
+            isRight = !isRight;
         }
     }
 

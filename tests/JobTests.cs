@@ -271,7 +271,7 @@ public class JobTests
         Assert.Null(Find("FirstDocileEnemy"));
         Assert.Null(Find("ClosedGates"));
         Assert.False(Get<OpenGatesScript>("OpenGates").enabled);
-        Play("left 0.3", "e");
+        Play("left 0.6", "e");
         Assert.Equal("2_GameScene1", Scene);
 
         GlobalInfo.isAgro = true;

@@ -88,17 +88,21 @@ namespace UnityEngine
         const float Gravity = 9.81f;
         public Vector2 velocity;
         readonly float mass = 1;
+        Vector2 impulse;
 
+        /// <summary>As in the engine, the impulse reaches the velocity only at the next physics step.</summary>
         public void AddForce(Vector2 force, ForceMode2D mode)
         {
-            velocity.x += force.x / mass;
-            velocity.y += force.y / mass;
+            impulse.x += force.x;
+            impulse.y += force.y;
         }
 
-        /// <summary>Falls under gravity and stops on the ground line y = 0.</summary>
+        /// <summary>Takes the impulse, falls under gravity and stops on the ground line y = 0.</summary>
         internal void Fall(float deltaTime)
         {
-            velocity.y -= Gravity * deltaTime;
+            velocity.x += impulse.x / mass;
+            velocity.y += impulse.y / mass - Gravity * deltaTime;
+            impulse = new Vector2(0, 0);
             var p = transform.position;
             p.x += velocity.x * deltaTime;
             p.y += velocity.y * deltaTime;
