@@ -53,7 +53,7 @@ public class AttackEnemyScript : MonoBehaviour
 
         inCombat = true;
         // Turning to face the player first makes the attack point sit on the player's side.
-        ResetPosition(col.transform.position.x);
+        FacePlayer(col.transform.position.x);
         // Started by name, so StopCoroutine("AttackNow") would be needed to cancel it; each entry
         // starts another one.
         StartCoroutine("AttackNow");
@@ -113,7 +113,7 @@ public class AttackEnemyScript : MonoBehaviour
         }
     }
 
-    void ResetPosition(float playerX)
+    void FacePlayer(float playerX)
     {
         // A positive x scale is taken as facing left: flip when the player is on the side the
         // sprite is not facing.

@@ -26,7 +26,7 @@ public class NPCScript : MonoBehaviour
             // In the final scene the NPC keeps its facing; only the player turns.
             if(!GlobalInfo.atFinalScene)
             {
-                ResetPosition(player.transform.position.x);
+                FacePlayer(player.transform.position.x);
             }
             TriggerCorrectDialogue();
             
@@ -38,10 +38,10 @@ public class NPCScript : MonoBehaviour
     /// </summary>
     public void Dialog(float playerX)
     {
-        ResetPosition(playerX);
+        FacePlayer(playerX);
     }
 
-    void ResetPosition(float playerX)
+    void FacePlayer(float playerX)
     {
         // Same facing rule as AttackEnemyScript: positive x scale is treated as facing left.
         if ((playerX > transform.position.x && transform.localScale.x > 0) || (playerX < transform.position.x && transform.localScale.x < 0))
