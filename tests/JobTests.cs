@@ -37,7 +37,7 @@ public class JobTests
     static string Scene => SceneManager.GetActiveScene().name;
 
     [Fact]
-    public void J1_PlayGameResetsTheRunAndQuitGameEndsTheProgram()
+    public void PlayGameResetsTheRunAndQuitGameEndsTheProgram()
     {
         Game.Start(screen);
         GlobalInfo.isAgro = GlobalInfo.playerKnowsTruth = GlobalInfo.atFinalScene = true;
@@ -55,7 +55,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J2_WalkingMovesAndTurnsThePlayerUnlessItIsHeld()
+    public void WalkingMovesAndTurnsThePlayerUnlessItIsHeld()
     {
         Assert.Contains("Player x 10.0 y 0.0 facing right", Play("right 1"));
         Assert.Contains("Player x 5.0 y 0.0 facing left", Play("left 0.5"));
@@ -69,7 +69,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J3_JumpLandsAndJumpsAgainWithNoAttackInTheAir()
+    public void JumpLandsAndJumpsAgainWithNoAttackInTheAir()
     {
         Play("right 2.3", "w");
         Assert.True(Get<Animator>("Player").GetBool("IsJumping"));
@@ -84,7 +84,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J4_SpaceHitsOnlyTheEnemyInFront()
+    public void SpaceHitsOnlyTheEnemyInFront()
     {
         Play("right 2.7", "space");
         Assert.False(GlobalInfo.isAgro);
@@ -96,7 +96,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J5_HitsLowerTheBarAndDeathReloadsTheSceneWithFullHealth()
+    public void HitsLowerTheBarAndDeathReloadsTheSceneWithFullHealth()
     {
         Play("right 2.3", "space", "right 1.5", "wait 2.1");
         Assert.Equal(80, GlobalInfo.health);
@@ -117,7 +117,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J6_AnEnemyTurnsToThePlayerAndStrikesOnceThenOnceMoreWhileItStays()
+    public void AnEnemyTurnsToThePlayerAndStrikesOnceThenOnceMoreWhileItStays()
     {
         Play("right 2.3", "space", "right 2.7", "wait 5");
         Assert.Equal(100, GlobalInfo.health);
@@ -134,7 +134,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J7_HittingTheFirstEnemyStartsTheFight()
+    public void HittingTheFirstEnemyStartsTheFight()
     {
         Assert.Contains("UpperText: \"Press SPACE to attack.\"", Play("right 2.3"));
         Play("space");
@@ -147,7 +147,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J8_TalkingTurnsBothHoldsThePlayerAndTypesTheSentences()
+    public void TalkingTurnsBothHoldsThePlayerAndTypesTheSentences()
     {
         SceneManager.LoadScene("4_CourtyardScene");
         Assert.Contains("UpperText: \"Press E to talk.\"", Play("right 2.4"));
@@ -167,7 +167,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J9_TheHelperHealsOffersOptionsAndLaterTellsTheTruthOrGrieves()
+    public void TheHelperHealsOffersOptionsAndLaterTellsTheTruthOrGrieves()
     {
         GlobalInfo.health = 60;
         Play("right 0.7", "e", "e", "e");
@@ -195,7 +195,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J10_TheOldSoldierSaysTheFirstDialogueBeforeTheTruthAndTheSecondAfter()
+    public void TheOldSoldierSaysTheFirstDialogueBeforeTheTruthAndTheSecondAfter()
     {
         SceneManager.LoadScene("4_CourtyardScene");
         Play("right 2", "e");
@@ -207,7 +207,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J11_TheVillageLeaderRevealsTheTruthAndItsOptionsPickTheEnding()
+    public void TheVillageLeaderRevealsTheTruthAndItsOptionsPickTheEnding()
     {
         SceneManager.LoadScene("5_ChurchScene");
         Play("right 1.5", "e");
@@ -234,7 +234,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J12_TheExitsLeadFromSceneToScene()
+    public void TheExitsLeadFromSceneToScene()
     {
         Play("right 2.3", "space", "right 10.5", "e");
         Assert.Equal("Closed.", Shown("UpperText"));
@@ -261,7 +261,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J13_TheFirstSceneAndTheCourtyardFollowTheStory()
+    public void TheFirstSceneAndTheCourtyardFollowTheStory()
     {
         GlobalInfo.playerKnowsTruth = true;
         SceneManager.LoadScene("2_GameScene1");
@@ -294,7 +294,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J14_EntitiesPaceAtRandomAndKillingAllFiveGivesTheGoodEnding()
+    public void EntitiesPaceAtRandomAndKillingAllFiveGivesTheGoodEnding()
     {
         SceneManager.LoadScene("6_CorridorScene");
         Play("right 3", "e");
@@ -329,7 +329,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J15_TheEndingShowsTwelveSecondsThenTheCreditsTenThenTheMenu()
+    public void TheEndingShowsTwelveSecondsThenTheCreditsTenThenTheMenu()
     {
         GlobalInfo.isBadEnding = true;
         SceneManager.LoadScene("8_Ending");
